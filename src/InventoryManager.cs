@@ -30,8 +30,8 @@ public class InventoryManager : MonoBehaviour
         if (!GameManager.itemsIdentified)
             GameManager.gm.identifyItems();
         // DestroyImmediate is used so the old slots are gone before new ones are instantiated in
-        // the same call. It also means the loop index skips every other child.
-        for(int i = 0; i < inventory.transform.childCount; i++)
+        // the same call; the loop runs backwards, since each call removes a child.
+        for(int i = inventory.transform.childCount - 1; i >= 0; i--)
         {
             DestroyImmediate(inventory.transform.GetChild(i).gameObject);
         }
@@ -250,7 +250,7 @@ public class InventoryManager : MonoBehaviour
             else if (data_[i].StartsWith("{+"))
             {
                 Item newItem = loadItem(ref i, data_, name_);
-                relativeItem.addItem(newItem.GetComponent<Item>());
+                relativeItem.addItem(newItem);
             }
             else
             {
@@ -529,10 +529,10 @@ public class InventoryManager : MonoBehaviour
     public void spawnItemForThis(int id_)
     {
         GameObject instance = Instantiate(GameManager.gm.item[id_], transform);
-        // The new item is told which inventory it belongs to. The grid then rebuilds four frames
-        // later, through Update.
+        // The new item is told which inventory it belongs to. It adds itself to the saved file on
+        // its sixth update (Item.updateItem), so the grid rebuilds eight frames later, through Update.
         instance.GetComponent<Item>().addOnSpawn = inventoryName + "";
-        initInFrames = 4;
+        initInFrames = 8;
     }
 
     // Start is called before the first frame update

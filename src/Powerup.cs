@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+/// <summary>
+/// A power-up that CubeArena spawns on a free tile; it knows which tile it stands on.
+/// </summary>
+public class Powerup : NetworkBehaviour {
+	
+	public int x;
+	public int y;
+	
+	public void init(int x_, int y_){
+		x = x_;
+		y = y_;
+	}
+	
+	[ClientRpc]
+	public void RpcInit(int x_, int y_){
+		init(x_, y_);
+	}
+	
+	// The engine's networking generated this call for the ClientRpc; with no clients here, it runs the Rpc in place.
+	public void CallRpcInit(int x_, int y_){
+		RpcInit(x_, y_);
+	}
+}
