@@ -148,6 +148,7 @@ public class ExampleScene
         g.AddComponent<BoxCollider2D>();
         item.hover = make(name_ + "Tooltip", g.transform, typeof(RectTransform));
         item.hover.AddComponent<Text>().text = name_;
+        item.hover.SetActive(false);    // shown while hovered
         if (stackable_)
         {
             item.stackable = true;

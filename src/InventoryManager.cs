@@ -158,12 +158,13 @@ public class InventoryManager : MonoBehaviour
             for (int i = 0; i < loadData.Length; i++)
             {
                 // Nested "{+" lines are skipped because loadItem moves i past the whole block
-                // before the loop continues.
+                // before the loop continues, for every slot on the way.
                 if (loadData[i].StartsWith("{+"))
                 {
+                    Item loaded = loadItem(ref i, loadData, name_);
                     if (itemIndex == index_)
                     {
-                        return loadItem(ref i, loadData, name_);
+                        return loaded;
                     }
                     itemIndex++;
                 }

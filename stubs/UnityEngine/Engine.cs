@@ -201,7 +201,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force_)
         {
-            velocity += force_ * Time.fixedDeltaTime / mass;
+            velocity += force_ * (Time.fixedDeltaTime / mass);
         }
     }
 
@@ -212,7 +212,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force_)
         {
-            velocity = (Vector3)velocity + (Vector3)force_ * Time.fixedDeltaTime / mass;
+            velocity = (Vector3)velocity + (Vector3)force_ * (Time.fixedDeltaTime / mass);
         }
     }
 

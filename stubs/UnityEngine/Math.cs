@@ -34,10 +34,6 @@ namespace UnityEngine
         {
             return new Vector2(v_.x, v_.y);
         }
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     public struct Vector3
@@ -78,10 +74,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 v_, float f_)
         {
             return new Vector3(v_.x * f_, v_.y * f_, v_.z * f_);
-        }
-        public static Vector3 operator /(Vector3 v_, float f_)
-        {
-            return new Vector3(v_.x / f_, v_.y / f_, v_.z / f_);
         }
         public override string ToString()
         {
