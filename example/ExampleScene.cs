@@ -28,8 +28,9 @@ public class ExampleScene
         GameObject gm = scene.gameManager = make("Camera", scene.prefabs.transform);
         gm.AddComponent<Camera>();
         GameManager manager = gm.AddComponent<GameManager>();
-        gm.AddComponent<CameraFX>().distance = 10;
-        gm.GetComponent<CameraFX>().scrollEffect = 5;
+        CameraFX fx = gm.AddComponent<CameraFX>();
+        fx.distance = 10;
+        fx.scrollEffect = 5;
         MiniSound sound = gm.AddComponent<MiniSound>();
         sound.id = "click";
         sound.sound = new AudioClip();
