@@ -34,8 +34,8 @@ public class CameraFX : MonoBehaviour
         // Shake is capped at 50 so stacked shake requests cannot push the camera arbitrarily far.
         if (GameManager.shake > 50) { GameManager.shake = 50; }
 
-        //Calculate direction to looking positions
-        if (player != null)
+        //Calculate direction to looking positions, unless a waypoint is being travelled to
+        if (!useNextPos && player != null)
         {
             // The follow target sits distance away from the player along the camera's facing, plus
             // 1 unit upward so the player is framed a little low.
@@ -43,7 +43,7 @@ public class CameraFX : MonoBehaviour
                 player.transform.position.y + distance * Mathf.Sin(Mathf.Deg2Rad * transform.eulerAngles.x) + 1,
                 player.transform.position.z - distance * Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.y));
         }
-        else
+        else if (!useNextPos)
         {
             pos.Set(distance * Mathf.Sin(Mathf.Deg2Rad * -transform.eulerAngles.y),
                 distance * Mathf.Sin(Mathf.Deg2Rad * transform.eulerAngles.x),

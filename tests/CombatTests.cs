@@ -39,15 +39,29 @@ public class CombatTests : SceneTest
         frames(30);
         Assert.Equal(0, GameManager.shake);
 
+        // Frames until the camera is over (x_, y_), or false after two seconds.
+        bool reaches(float x_, float y_)
+        {
+            for (int i = 0; i < 120; i++)
+            {
+                frames(1);
+                if (Vector2.Distance(new Vector2(x_, y_), gm.transform.position) < 0.2f) return true;
+            }
+            return false;
+        }
+        fx.player = scene.player.gameObject;
         GameObject a = new GameObject("A"), b = new GameObject("B");
-        a.transform.position = new Vector3(3, 4, 0);
-        b.transform.position = new Vector3(5, 6, 0);
+        a.transform.position = new Vector3(20, 6, 0);
+        b.transform.position = new Vector3(-12, 3, 0);
         fx.moveCameraTo(a);
         fx.moveCameraNextTo(b);
-        Assert.Equal(new[] { new Vector3(3, 4, -10), new Vector3(5, 6, -10) }, fx.nextPos);
-        Assert.Equal(new Vector3(5, 6, -10), fx.lastPos[0]);
+        Assert.True(reaches(20, 6));
+        Assert.True(reaches(-12, 3));
+        Assert.True(reaches(p.x, p.y + 1));
+        Assert.Empty(fx.nextPos);
         fx.moveCameraBack();
-        Assert.Equal(new Vector3(3, 4, -10), fx.nextPos[2]);
+        Assert.True(reaches(20, 6));
+        Assert.True(reaches(p.x, p.y + 1));
 
         fx.zoomCameraTo(8);
         frames(15);
