@@ -76,7 +76,7 @@ public static class Program
     }
 
     // One character a slot: the item's id, or - for an empty slot.
-    static string slots(InventoryManager im_)
+    public static string slots(InventoryManager im_)
     {
         string line = "";
         for (int i = 0; i < im_.inventory.transform.childCount; i++)

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 public class InventoryTests : SceneTest
 {
@@ -24,12 +25,6 @@ public class InventoryTests : SceneTest
     internal static Item item(InventoryManager im_, int i_)
     {
         return slot(im_, i_).childCount > 0 ? slot(im_, i_).GetChild(0).GetComponent<Item>() : null;
-    }
-
-    // One character a slot: the item's id, or - when empty.
-    internal static string slots(InventoryManager im_)
-    {
-        return string.Concat(Enumerable.Range(0, im_.inventory.transform.childCount).Select(i => item(im_, i) == null ? "-" : "" + item(im_, i).id));
     }
 
     // An item of the given prefab, kept out of the running scene.

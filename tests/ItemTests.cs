@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static InventoryTests;
+using static Program;
 
 public class ItemTests : SceneTest
 {
