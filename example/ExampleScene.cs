@@ -70,7 +70,7 @@ public class ExampleScene
         player.transform.position = new Vector3(4, 1, 0);
         scene.player = player.AddComponent<Combat>();
         scene.player.hpMax = 10;
-        player.AddComponent<Rigidbody>();
+        player.AddComponent<Rigidbody2D>();
         scene.player.shooterFX = player.AddComponent<PlayerShooterFX>();
         GameObject proj = make("Proj", scene.prefabs.transform);
         proj.AddComponent<Proj>();

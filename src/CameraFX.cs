@@ -63,7 +63,7 @@ public class CameraFX : MonoBehaviour
             {
                 pos.Set(nextPos[0].x + distance * Mathf.Sin(Mathf.Deg2Rad * -transform.eulerAngles.y),
                     nextPos[0].y + distance * Mathf.Sin(Mathf.Deg2Rad * transform.eulerAngles.x),
-                    nextPos[0].z - distance * Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.x));
+                    nextPos[0].z - distance * Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.y));
                 useNextPos = true;
             }
         }

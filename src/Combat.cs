@@ -24,7 +24,7 @@ public class Combat : MonoBehaviour
     public float jumpGlide = 0.5f;   //How long the glide after a jump should last
     public float climbFactor = 0.5f; //The steepness of a slope that this character can climb without difficulty
     public float fireRate = 2;  //Number of shots per second
-    public Rigidbody rb;   //Reference to the Rigidbody
+    public Rigidbody2D rb; //Reference to the Rigidbody2D
     public Vector2 movement;    //Character movement determined by keypresses
     public Vector2 speed;       //Current speed of character
     public float moveSpeedY;    //Move speed calculated according to constants
@@ -44,7 +44,7 @@ public class Combat : MonoBehaviour
     {
         // The GameManager is looked up on the object named "Camera", so that name must not change.
         gm = GameObject.Find("Camera").GetComponent<GameManager>();
-        rb = GetComponent<Rigidbody>();
+        rb = GetComponent<Rigidbody2D>();
         worldAim = new Vector3();
         movement = new Vector2();
         hp = hpMax;

@@ -376,7 +376,8 @@ public class GameManager : MonoBehaviour {
 		
 		foreach (string line in file_){
 			
-			dat += line.Replace(System.Environment.NewLine, "\\n") + (char)1;
+			// A null line (a value stored as null) is written as an empty one, as GetString reads it.
+			dat += (line + "").Replace(System.Environment.NewLine, "\\n") + (char)1;
 		}
 		
 		char[] ca = dat.ToCharArray(); // array of original characters

@@ -39,13 +39,14 @@ public class InventoryManager : MonoBehaviour
         {
             DestroyImmediate(subItem.gameObject);
         }
+        // Loading first recounts size from the file, so the height below fits the slots it made.
+        loadInventory();
         RectTransform invRT = inventory.GetComponent<RectTransform>();
         float scrollWidth = viewPort.GetComponent<RectTransform>().rect.width;
-        // Content height = row height × rows, where rows = floor(size / columns). For example, a
-        // width of 400 with cell width plus spacing of 100 gives 4 columns, and size 10 gives 2
-        // rows. A partial row is not counted.
-        invRT.sizeDelta = new Vector2(viewPort.GetComponent<RectTransform>().rect.width, (invRT.GetComponent<GridLayoutGroup>().cellSize.y + invRT.GetComponent<GridLayoutGroup>().spacing.y) * (Mathf.Floor(size/Mathf.Floor(scrollWidth/(invRT.GetComponent<GridLayoutGroup>().cellSize.x+invRT.GetComponent<GridLayoutGroup>().spacing.x)))));
-        loadInventory();
+        // Content height = row height × rows, where rows = ceil(size / columns). For example, a
+        // width of 400 with cell width plus spacing of 100 gives 4 columns, and size 10 gives 3
+        // rows, the last one partial.
+        invRT.sizeDelta = new Vector2(viewPort.GetComponent<RectTransform>().rect.width, (invRT.GetComponent<GridLayoutGroup>().cellSize.y + invRT.GetComponent<GridLayoutGroup>().spacing.y) * (Mathf.Ceil(size/Mathf.Floor(scrollWidth/(invRT.GetComponent<GridLayoutGroup>().cellSize.x+invRT.GetComponent<GridLayoutGroup>().spacing.x)))));
     }
     public void reInit(string newName_, int size_)
     {
@@ -191,7 +192,7 @@ public class InventoryManager : MonoBehaviour
     }
     /// <summary>
     /// Parses a single item starting at data_[i]. On return, i points at the item's closing "}", or
-    /// just past an "X" line. The caller's own i++ then steps past it.
+    /// at its "X" line. The caller's own i++ then steps past it.
     /// </summary>
     public static Item loadItem(ref int i, string[] data_, string name_)
     {
@@ -221,7 +222,6 @@ public class InventoryManager : MonoBehaviour
                 relativeItem.quantity = quant;
                 relativeItem.size = size_;
                 relativeItem.stackable = true;
-                i++;
                 return relativeItem;
             }
         }
@@ -248,7 +248,7 @@ public class InventoryManager : MonoBehaviour
             {
                 relativeItem.addString(data_[i].Substring(1));
             }
-            else if (data_[i].StartsWith("{+"))
+            else if (data_[i].StartsWith("{+") || data_[i].StartsWith("X"))
             {
                 Item newItem = loadItem(ref i, data_, name_);
                 relativeItem.addItem(newItem);
@@ -339,11 +339,12 @@ public class InventoryManager : MonoBehaviour
             }
             // An expanding inventory always gets 12 extra empty slots beyond those already saved,
             // minus the number of saved empty slots. Example: 3 saved empty slots means 9 new ones
-            // are added.
+            // are added, and counted in size.
             if (emptySlots < 12 && expands)
             {
                 for(int i = 0; i < (12 - emptySlots); i++)
                 {
+                    size++;
                     GameObject slotInstance = Instantiate(slot, inventory.transform);
                     slotInstance.GetComponent<ItemSlot>().gm = gm;
                     slotInstance.GetComponent<ItemSlot>().im = this;
@@ -420,7 +421,7 @@ public class InventoryManager : MonoBehaviour
             {
                 myItem2.addString(data_[i].Substring(1));
             }
-            else if (data_[i].StartsWith("{+"))
+            else if (data_[i].StartsWith("{+") || data_[i].StartsWith("X"))
             {
                 GameObject subInstance = loadItem(ref i, data_, name_, obj.transform);
                 myItem2.addItem(subInstance.GetComponent<Item>());
@@ -459,7 +460,8 @@ public class InventoryManager : MonoBehaviour
     {
         Item relativeItem = item_.GetComponent<Item>();
         string[] iventoryData = loadInventoryData(name_);
-        List<string> newData = new List<string>(iventoryData);
+        // An inventory with no file yet has no lines, so the item becomes its first slot.
+        List<string> newData = new List<string>(iventoryData ?? new string[0]);
         List<string> serializedData = new List<string>();
         saveItem(ref serializedData, item_);
         bool success = false;

@@ -52,16 +52,14 @@ public class Item : MonoBehaviour
      */
     public void dataInit()
     {
-        // dataInit and init share the initialized flag, so whichever runs first creates the four
-        // lists and the other then skips that work; calling dataInit first means init returns
-        // early and never sets gm, box, parentSlot or context.
-        if (initialized) { return; }
+        // Lists that already exist (from init or an earlier call) are kept; the initialized flag
+        // stays init's own, so init still runs its setup after dataInit.
+        if (intList != null) { return; }
 
         intList = new List<int>();
         floatList = new List<float>();
         stringList = new List<string>();
         itemList = new List<Item>();
-        initialized = true;
     }
     /*
      * Initializes manual initialization from children. This must be called by children, otherwise item core cannot function as intended.

@@ -85,7 +85,7 @@ public class CombatTests : SceneTest
         Input.setAxis("Fire1", 1);
         combat.setTeam(1);
         combat.teamColor = new Color(1, 0, 0, 1);
-        combat.rb.velocity = new Vector3(3, 0, 0);
+        combat.rb.velocity = new Vector2(3, 0);
         combat.fireTimer = 0;
         framesOnGround(combat, 29);
         Assert.Empty(Object.FindObjectsOfType(typeof(Proj)));

@@ -16,14 +16,17 @@ public class GameManagerTests : SceneTest
         GameManager.SetInt("coins", 6);
         GameManager.SetFloat("volume", 0.25f);
         GameManager.SetString("hero", "Ada");
+        GameManager.SetString("pet", null);
+        GameManager.SetString("rival", "Bo");
         GameManager.Save();
-        Assert.Equal(3, Directory.GetFiles(Path.Combine(dir, "SaveData"), "*.txt").Length);
+        Assert.Equal(5, Directory.GetFiles(Path.Combine(dir, "SaveData"), "*.txt").Length);
 
         reset();
         start();
         Assert.Equal(6, GameManager.GetInt("coins"));
         Assert.Equal(0.25f, GameManager.GetFloat("volume"));
         Assert.Equal("Ada", GameManager.GetString("hero"));
+        Assert.Equal(("", "Bo"), (GameManager.GetString("pet", "none"), GameManager.GetString("rival")));
     }
 
     [Fact]

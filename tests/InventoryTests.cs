@@ -57,15 +57,15 @@ public class InventoryTests : SceneTest
     [Fact]
     public void SavedValuesNestedItemsAndStacksComeBackAndBadLinesAreSkipped()
     {
-        string[] good = { "{+0", "i5", "f1.5", "sx", "{+0", "i7", "}", "}", "X1/3/10", "{-", "}" };
+        string[] good = { "{+0", "i5", "f1.5", "sx", "{+0", "i7", "}", "X1/2/10", "}", "X1/3/10", "{-", "}" };
         save("Backpack", good.Concat(new[] { "{+0", "q", "}", "Xa/b/c", "{+z", "}" }).ToArray());
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         start();
         Console.SetOut(console);
-        Assert.Contains("line 12: \"q\"", log.ToString());
-        Assert.Contains("line 15: \"{+z\"", log.ToString());
+        Assert.Contains("line 13: \"q\"", log.ToString());
+        Assert.Contains("line 16: \"{+z\"", log.ToString());
         InventoryManager im = scene.inventory;
         Assert.Equal("01-0-", slots(im));
         Item a = item(im, 0);
@@ -74,6 +74,7 @@ public class InventoryTests : SceneTest
         Assert.Equal(new[] { "x" }, a.stringVal);
         Assert.Equal(new[] { 7 }, a.itemVal[0].intVal);
         Assert.False(a.itemVal[0].gameObject.activeSelf);
+        Assert.Equal(2, a.itemVal[1].quantity);
         Assert.Equal(3, item(im, 1).quantity);
         Assert.Empty(item(im, 3).intVal);
         im.gameObject.SetActive(false);
@@ -89,6 +90,7 @@ public class InventoryTests : SceneTest
         im.reInit("Chest", 2);
         Assert.Equal("--", slots(im));
         Assert.Equal(4, saved("Chest").Length);
+        Assert.Equal(52, im.inventory.GetComponent<RectTransform>().sizeDelta.y);
         im.expands = true;
         im.reInit("Backpack");
         Assert.Equal("0--" + new string('-', 10), slots(im));
@@ -106,6 +108,8 @@ public class InventoryTests : SceneTest
         InventoryManager.addItem("Backpack", make(1, 5));
         InventoryManager.addItem("Backpack", make(1, 7));
         InventoryManager.addItem("Backpack", make(0));
+        InventoryManager.addItem("Pouch", make(0));
+        Assert.Equal(new[] { "{+0", "}" }, saved("Pouch"));
         scene.inventory.init();
         Assert.Equal("110-----", slots(scene.inventory));
         Assert.Equal(new[] { 10, 2 }, new[] { item(scene.inventory, 0).quantity, item(scene.inventory, 1).quantity });
@@ -134,7 +138,8 @@ public class InventoryTests : SceneTest
     [Fact]
     public void SavedItemIsFoundPastANestedOne()
     {
-        save("Box", "{+0", "{+0", "}", "}", "X1/3/10");
+        save("Box", "{+0", "{+0", "}", "X1/2/10", "}", "X1/3/10");
+        Assert.Equal(2, InventoryManager.getSavedItem("Box", 0).itemVal[1].quantity);
         Assert.Equal(3, InventoryManager.getSavedItem("Box", 1).quantity);
         Assert.Null(InventoryManager.getSavedItem("Box", 2));
     }

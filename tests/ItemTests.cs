@@ -133,7 +133,9 @@ public class ItemTests : SceneTest
         Assert.True(a == null);
         GameObject spawned = UnityEngine.Object.Instantiate(GameManager.gm.item[0], scene.inventory.transform.parent);
         spawned.GetComponent<Item>().addOnSpawn = "Backpack";
+        spawned.GetComponent<Item>().dataInit();
         frames(20);
+        Assert.Same(GameManager.gm, spawned.GetComponent<Item>().gm);
         Assert.Equal(new[] { "X1/3/10", "{+0", "}", "{+0", "}" }, saved("Backpack"));
     }
 }

@@ -194,17 +194,6 @@ namespace UnityEngine
     }
 
     // Only AddForce acts: velocity changes by force times the fixed step over mass; nothing moves on its own.
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity;
-        public float mass = 1;
-
-        public void AddForce(Vector3 force_)
-        {
-            velocity += force_ * (Time.fixedDeltaTime / mass);
-        }
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;

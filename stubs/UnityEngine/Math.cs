@@ -122,6 +122,7 @@ namespace UnityEngine
         public static float Atan2(float y_, float x_) { return (float)Math.Atan2(y_, x_); }
         public static float Abs(float f_) { return Math.Abs(f_); }
         public static float Floor(float f_) { return (float)Math.Floor(f_); }
+        public static float Ceil(float f_) { return (float)Math.Ceiling(f_); }
 
         // Gradient noise: a hashed unit gradient at each lattice point, blended smoothly; values lie in 0..1.
         public static float PerlinNoise(float x_, float y_)
