@@ -66,7 +66,7 @@ public class CubeArena : NetworkBehaviour
 		// Spawn first so clients have the object when the RPC arrives; init also runs directly on
 		// the server's copy.
 		NetworkServer.Spawn(s);
-		s.GetComponent<Powerup>().CallRpcInit(x,y);
+		s.GetComponent<Powerup>().RpcInit(x,y);
 		s.GetComponent<Powerup>().init(x, y);
 		
 		
@@ -87,7 +87,7 @@ public class CubeArena : NetworkBehaviour
 			
 			// Set GridIndex Only matters for server, since clients will still get information about the object, even though they do not spawn the object itself
 			
-			grid[x + y*size].GetComponent<Tile>().NetworkgridIndex = x + y*size;
+			grid[x + y*size].GetComponent<Tile>().gridIndex = x + y*size;
 			NetworkServer.Spawn(grid[x + y*size]);  
 			
 		}
@@ -164,8 +164,8 @@ public class CubeArena : NetworkBehaviour
 	public void spawnPlayerUI(string name_, uint id_){
 		
 		GameObject g = (GameObject) Instantiate(GameManager.gm.playerUI.gameObject);
-		g.GetComponent<PlayerUI>().NetworkplayerName = name_;
-		g.GetComponent<PlayerUI>().NetworkplayerNetId = id_;
+		g.GetComponent<PlayerUI>().playerName = name_;
+		g.GetComponent<PlayerUI>().playerNetId = id_;
 		NetworkServer.Spawn(g);
 	}
 	

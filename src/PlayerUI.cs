@@ -12,17 +12,6 @@ public class PlayerUI : NetworkBehaviour {
 	[SyncVar]
 	public uint playerNetId;
 	
-	// The engine's networking generated these properties for the SyncVars; without it, they are written here.
-	public string NetworkplayerName {
-		get { return playerName; }
-		set { playerName = value; }
-	}
-	
-	public uint NetworkplayerNetId {
-		get { return playerNetId; }
-		set { playerNetId = value; }
-	}
-	
 	void Update () {
 		GetComponent<Text>().text = playerName;
 	}

@@ -18,9 +18,4 @@ public class Powerup : NetworkBehaviour {
 	public void RpcInit(int x_, int y_){
 		init(x_, y_);
 	}
-	
-	// The engine's networking generated this call for the ClientRpc; with no clients here, it runs the Rpc in place.
-	public void CallRpcInit(int x_, int y_){
-		RpcInit(x_, y_);
-	}
 }

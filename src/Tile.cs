@@ -13,12 +13,6 @@ public class Tile : NetworkBehaviour {
 	[SyncVar]
 	public int gridIndex;	// x + y*size in CubeArena.grid
 	
-	// The engine's networking generated this property for the SyncVar; without it, it is written here.
-	public int NetworkgridIndex {
-		get { return gridIndex; }
-		set { gridIndex = value; }
-	}
-	
 	public bool hasTag(string tag_){
 		return System.Array.IndexOf(tags, tag_) >= 0;
 	}
