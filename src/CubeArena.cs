@@ -48,16 +48,16 @@ public class CubeArena : NetworkBehaviour
 		
 		bool chosenTile = true;
 		
-		// isTileFree is true when a player stands on the tile or it is solid, so the loop keeps
+		// isTileTaken is true when a player stands on the tile or it is solid, so the loop keeps
 		// drawing until it finds neither; at least one such tile must exist.
-		chosenTile = !isTileFree(x,y);
+		chosenTile = !isTileTaken(x,y);
 		
 		while (!chosenTile ){
 			chosenTile = true;
 			x = Random.Range(0, size);
 			y = Random.Range(0, size);
 			
-			chosenTile = !isTileFree(x,y);
+			chosenTile = !isTileTaken(x,y);
 		}
 		
 		
@@ -121,7 +121,7 @@ public class CubeArena : NetworkBehaviour
 		
 	}
 	
-	public bool isTileFree(int x_, int y_){
+	public bool isTileTaken(int x_, int y_){
 		
 		foreach (PlayerGridMovement pm in FindObjectsOfType(typeof(PlayerGridMovement)) as PlayerGridMovement[]) {
 			if (pm.x == x_ && pm.y == y_){

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A player's position on the arena grid; CubeArena.isTileFree counts the tile as taken.
+/// A player's position on the arena grid; CubeArena.isTileTaken counts the tile as taken.
 /// </summary>
 public class PlayerGridMovement : MonoBehaviour {
 	

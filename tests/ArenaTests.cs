@@ -32,7 +32,7 @@ public class ArenaTests : SceneTest
                 Assert.Equal((x + y * 8, new Vector3(x, 0, y)), (tile.gridIndex, tile.transform.position));
                 Assert.Contains(tile.gameObject.name, new[] { "Tile", "Rock", "Grass" });
                 Assert.Equal(tile.solid, arena.isTileSolid(x, y));
-                Assert.Equal(tile.solid, arena.isTileFree(x, y));
+                Assert.Equal(tile.solid, arena.isTileTaken(x, y));
             }
         }
         Assert.Contains(arena.grid, g => g.name == "Grass");
@@ -40,7 +40,7 @@ public class ArenaTests : SceneTest
         PlayerGridMovement mover = new GameObject("Mover").AddComponent<PlayerGridMovement>();
         mover.x = fx;
         mover.y = fy;
-        Assert.True(arena.isTileFree(fx, fy));
+        Assert.True(arena.isTileTaken(fx, fy));
         Object.Destroy(mover.gameObject);
 
         frames(19, 0.1f);
