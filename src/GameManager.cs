@@ -656,11 +656,11 @@ public class GameManager : MonoBehaviour {
 		
 		// Each channel is scaled to 0-255 and padded to two digits, e.g. (1, 0.5, 0) -> "FF7F00";
 		// alpha is left out.
-		string coloR = (((int)(c_.r * 255)).ToString("X").Length < 2 ? "0" : "") + ((int)(c_.r * 255)).ToString("X");
+		string colorR = (((int)(c_.r * 255)).ToString("X").Length < 2 ? "0" : "") + ((int)(c_.r * 255)).ToString("X");
 		string colorG =  (((int)(c_.g * 255)).ToString("X").Length < 2 ? "0" : "") + ((int)(c_.g * 255)).ToString("X");
 		string colorB = (((int)(c_.b * 255)).ToString("X").Length < 2 ? "0" : "") + ((int)(c_.b * 255)).ToString("X");
 		
-		return coloR + colorG + colorB + "";
+		return colorR + colorG + colorB + "";
 		
 	}
 	

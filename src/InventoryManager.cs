@@ -83,19 +83,19 @@ public class InventoryManager : MonoBehaviour
     }
     public void saveInventory(string name_)
     {
-        List<string> m_Data = new List<string>();
+        List<string> data = new List<string>();
         for (int i = 0; i < inventory.transform.childCount; i++)
         {
             // Only the first child of each slot is treated as its item.
             if (inventory.transform.GetChild(i).childCount > 0)
-                saveItem(ref m_Data, inventory.transform.GetChild(i).GetChild(0).gameObject);
+                saveItem(ref data, inventory.transform.GetChild(i).GetChild(0).gameObject);
             else
             {
-                m_Data.Add("{-");
-                m_Data.Add("}");
+                data.Add("{-");
+                data.Add("}");
             }
         }
-        string[] output = m_Data.ToArray();
+        string[] output = data.ToArray();
         GameManager.saveStringsEncrypted("Inventories/" + name_ + "_Inventory.txt", output);
         return;
     }
@@ -397,9 +397,9 @@ public class InventoryManager : MonoBehaviour
         }
         i++;
         GameObject obj = Instantiate(gm.item[id], parent_);
-        Item myItem2 = obj.GetComponent<Item>();
-        myItem2.im = this;
-        myItem2.init();
+        Item item = obj.GetComponent<Item>();
+        item.im = this;
+        item.init();
         obj.transform.localPosition = new Vector3(0, 0, -0.1f);
         while (i < data_.Length && !data_[i].StartsWith("}"))
         {
@@ -408,23 +408,23 @@ public class InventoryManager : MonoBehaviour
                 int value = 0;
                 if (!int.TryParse(data_[i].Substring(1), out value))
                     Debug.Log("Syntax error in file Inventories/" + name_ + "_Inventory.txt at line " + i + ": \"" + data_[i] + "\": the value immediately after i was not an integer number.");
-                myItem2.addInt(value);
+                item.addInt(value);
             }
             else if (data_[i].StartsWith("f"))
             {
                 float value = 0;
                 if (!float.TryParse(data_[i].Substring(1), out value))
                     Debug.Log("Syntax error in file Inventories/" + name_ + "_Inventory.txt at line " + i + ": \"" + data_[i] + "\": the value immediately after f was not a float number.");
-                myItem2.addFloat(value);
+                item.addFloat(value);
             }
             else if (data_[i].StartsWith("s"))
             {
-                myItem2.addString(data_[i].Substring(1));
+                item.addString(data_[i].Substring(1));
             }
             else if (data_[i].StartsWith("{+") || data_[i].StartsWith("X"))
             {
                 GameObject subInstance = loadItem(ref i, data_, name_, obj.transform);
-                myItem2.addItem(subInstance.GetComponent<Item>());
+                item.addItem(subInstance.GetComponent<Item>());
                 // Nested items stay as hidden children of their container so they are kept but not
                 // drawn.
                 subInstance.SetActive(false);
@@ -435,7 +435,7 @@ public class InventoryManager : MonoBehaviour
             }
             i++;
         }
-        myItem2.convertToArrays();
+        item.convertToArrays();
         return obj;
     }
 
@@ -459,9 +459,9 @@ public class InventoryManager : MonoBehaviour
     public static void addItem(string name_, GameObject item_, bool tryStack_ = true)
     {
         Item relativeItem = item_.GetComponent<Item>();
-        string[] iventoryData = loadInventoryData(name_);
+        string[] inventoryData = loadInventoryData(name_);
         // An inventory with no file yet has no lines, so the item becomes its first slot.
-        List<string> newData = new List<string>(iventoryData ?? new string[0]);
+        List<string> newData = new List<string>(inventoryData ?? new string[0]);
         List<string> serializedData = new List<string>();
         saveItem(ref serializedData, item_);
         bool success = false;

@@ -50,19 +50,19 @@ public class ItemSlot : MonoBehaviour
     public void swapWith(Item item_)
     {
         /*          PACK TAG FILTERING          */
-        bool @new = im.allowedTags.Length == 0;
+        bool allowed = im.allowedTags.Length == 0;
         foreach (string tag in im.allowedTags)
         {
-            if (im.requireAllTags) { @new = false; }
+            if (im.requireAllTags) { allowed = false; }
             foreach (string tag_ in item_.tags)
             {
                 if (tag == tag_)
                 {
-                    @new = true;
+                    allowed = true;
                     break;
                 }
             }
-            if (@new)
+            if (allowed)
             {
                 if (!im.requireAllTags) { break; }
             }
@@ -71,7 +71,7 @@ public class ItemSlot : MonoBehaviour
                 if (im.requireAllTags) { break; }
             }
         }
-        if (!@new)
+        if (!allowed)
         {
             // Turning the flag back on leaves the item marked as dragged, so Item.updateItem then
             // returns it to its home slot.
