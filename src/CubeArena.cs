@@ -46,14 +46,11 @@ public class CubeArena : NetworkBehaviour
 		int x = Random.Range(0, size);
 		int y = Random.Range(0, size);
 		
-		bool chosenTile = true;
-		
 		// isTileTaken is true when a player stands on the tile or it is solid, so the loop keeps
 		// drawing until it finds neither; at least one such tile must exist.
-		chosenTile = !isTileTaken(x,y);
+		bool chosenTile = !isTileTaken(x,y);
 		
 		while (!chosenTile ){
-			chosenTile = true;
 			x = Random.Range(0, size);
 			y = Random.Range(0, size);
 			
@@ -62,7 +59,7 @@ public class CubeArena : NetworkBehaviour
 		
 		
 		
-		GameObject s = (GameObject) Instantiate(powerups[Random.Range(0,powerups.Length)], new Vector3( x, grid[x + y * size].GetComponent<Tile>().height , y), Quaternion.Euler(0,0,0));
+		GameObject s = Instantiate(powerups[Random.Range(0,powerups.Length)], new Vector3( x, grid[x + y * size].GetComponent<Tile>().height , y), Quaternion.Euler(0,0,0));
 		// Spawn first so clients have the object when the RPC arrives; init also runs directly on
 		// the server's copy.
 		NetworkServer.Spawn(s);
@@ -83,7 +80,7 @@ public class CubeArena : NetworkBehaviour
 		
 		for (int x = 0; x < size; x ++){
 		for (int y = 0; y < size; y ++){
-			grid[x + y*size] = ( GameObject ) Instantiate(getRandomTile(x,y), new Vector3(x, 0, y), Quaternion.Euler(0,0,0));
+			grid[x + y*size] = Instantiate(getRandomTile(x,y), new Vector3(x, 0, y), Quaternion.Euler(0,0,0));
 			
 			// Set GridIndex Only matters for server, since clients will still get information about the object, even though they do not spawn the object itself
 			
@@ -152,18 +149,18 @@ public class CubeArena : NetworkBehaviour
 			for (int y = 0; y < size; y ++){
 			
 			// Make the Arena start rippling in relation to gravity
-			gravity = power_ * 1 / (Vector2.Distance(new Vector2(x,y), new Vector2(x_, y_)) / 2 + 2 );
+			gravity = power_ / (Vector2.Distance(new Vector2(x,y), new Vector2(x_, y_)) / 2 + 2 );
 			
 			if (Mathf.Abs(gravity) < 0.05f) continue;
 			
-				(grid[x + y * size].AddComponent(typeof(WaveGravity)) as WaveGravity).setAdjVel( gravity, Vector2.Distance (new Vector2(x,y), new Vector2(x_, y_)) );
+				grid[x + y * size].AddComponent<WaveGravity>().setAdjVel( gravity, Vector2.Distance (new Vector2(x,y), new Vector2(x_, y_)) );
 			}
 		}
 	}
 	
 	public void spawnPlayerUI(string name_, uint id_){
 		
-		GameObject g = (GameObject) Instantiate(GameManager.gm.playerUI.gameObject);
+		GameObject g = Instantiate(GameManager.gm.playerUI.gameObject);
 		g.GetComponent<PlayerUI>().playerName = name_;
 		g.GetComponent<PlayerUI>().playerNetId = id_;
 		NetworkServer.Spawn(g);
@@ -218,7 +215,7 @@ public class CubeArena : NetworkBehaviour
 				if (Random.Range(0,100) < 80) return;
 		}
 		
-		GameObject part = (GameObject) Instantiate(GameManager.gm.particle[index_], new Vector3(x_, y_, z_), Quaternion.Euler(0,0,0));
+		GameObject part = Instantiate(GameManager.gm.particle[index_], new Vector3(x_, y_, z_), Quaternion.Euler(0,0,0));
 		
 		NetworkServer.Spawn(part);
 	}

@@ -401,12 +401,11 @@ public class GameManager : MonoBehaviour {
 		
 		 for (int i = 0; i < ca.Length; i++) {
 			
-			char curr = ca[i];
 			char c = ca[i];
 			int r = Random.Range(70000, 140000);
 			// now calculate our next char....
 			
-			hex = ((int)(c + r) % 65536 ).ToString("X4");
+			hex = ((c + r) % 65536 ).ToString("X4");
 			
 			char[] cHexArray = hex.ToCharArray();
 			
@@ -415,9 +414,7 @@ public class GameManager : MonoBehaviour {
 		   
 		}
 		
-		string str = new string(ca2);
-		
-		writer.Write(str);
+		writer.Write(new string(ca2));
 		writer.Close();
 		
 		
@@ -815,8 +812,7 @@ public class GameManager : MonoBehaviour {
 	public static string getNewHash(){
 		
 		using(System.Security.Cryptography.MD5 sec = System.Security.Cryptography.MD5.Create()){
-			string hash = GetMd5Hash(sec, "" + System.DateTime.Now.Ticks + "_X_" + Random.Range(0, 1000000000) + "");
-			return hash;
+			return GetMd5Hash(sec, "" + System.DateTime.Now.Ticks + "_X_" + Random.Range(0, 1000000000) + "");
 		}
 		
 	}

@@ -95,9 +95,7 @@ public class InventoryManager : MonoBehaviour
                 data.Add("}");
             }
         }
-        string[] output = data.ToArray();
-        GameManager.saveStringsEncrypted("Inventories/" + name_ + "_Inventory.txt", output);
-        return;
+        GameManager.saveStringsEncrypted("Inventories/" + name_ + "_Inventory.txt", data.ToArray());
     }
 
     public static void saveItem(ref List<string> list_, GameObject item_)
@@ -446,10 +444,7 @@ public class InventoryManager : MonoBehaviour
             Debug.Log("Couldn't load inventory because the name of the inventory was blank!");
             return new string[0];
         }
-        string[] loadData = GameManager.loadStringsEncrypted("Inventories/" + name_ + "_Inventory.txt");
-        
-        return loadData;
-        
+        return GameManager.loadStringsEncrypted("Inventories/" + name_ + "_Inventory.txt");
     }
     /// <summary>
     /// Adds an item straight into the saved file without touching any open grid. Existing stacks
