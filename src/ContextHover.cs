@@ -35,15 +35,15 @@ public class ContextHover : MonoBehaviour
     }
     public void OnMouseEnter()
     {
-        text.color = new Color(0, 0, 0, 1);
+        text.color = Color.black;
         back.color = new Color(0.8f, 0.8f, 0.8f, 1);
         hovered = true;
     }
     public void OnMouseExit()
     {
-        text.color = new Color(1, 1, 1, 1);
+        text.color = Color.white;
         // Fully transparent while not hovered.
-        back.color = new Color(0, 0, 0, 0);
+        back.color = Color.clear;
         hovered = false;
     }
 }

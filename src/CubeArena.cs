@@ -59,7 +59,7 @@ public class CubeArena : NetworkBehaviour
 		
 		
 		
-		GameObject s = Instantiate(powerups[Random.Range(0,powerups.Length)], new Vector3( x, grid[x + y * size].GetComponent<Tile>().height , y), Quaternion.Euler(0,0,0));
+		GameObject s = Instantiate(powerups[Random.Range(0,powerups.Length)], new Vector3( x, grid[x + y * size].GetComponent<Tile>().height , y), Quaternion.identity);
 		// Spawn first so clients have the object when the RPC arrives; init also runs directly on
 		// the server's copy.
 		NetworkServer.Spawn(s);
@@ -80,7 +80,7 @@ public class CubeArena : NetworkBehaviour
 		
 		for (int x = 0; x < size; x ++){
 		for (int y = 0; y < size; y ++){
-			grid[x + y*size] = Instantiate(getRandomTile(x,y), new Vector3(x, 0, y), Quaternion.Euler(0,0,0));
+			grid[x + y*size] = Instantiate(getRandomTile(x,y), new Vector3(x, 0, y), Quaternion.identity);
 			
 			// Set GridIndex Only matters for server, since clients will still get information about the object, even though they do not spawn the object itself
 			
@@ -215,7 +215,7 @@ public class CubeArena : NetworkBehaviour
 				if (Random.Range(0,100) < 80) return;
 		}
 		
-		GameObject part = Instantiate(GameManager.gm.particle[index_], new Vector3(x_, y_, z_), Quaternion.Euler(0,0,0));
+		GameObject part = Instantiate(GameManager.gm.particle[index_], new Vector3(x_, y_, z_), Quaternion.identity);
 		
 		NetworkServer.Spawn(part);
 	}

@@ -18,7 +18,7 @@ public class Explode : MonoBehaviour {
 		
 		// Only contact with layer 0 spawns boom and removes this object; other layers are ignored.
 		if (other_.gameObject.layer == 0 ){ // default layer collision
-			Instantiate(boom, transform.position, Quaternion.Euler(new Vector3(0,0,0)));
+			Instantiate(boom, transform.position, Quaternion.identity);
 			Destroy(gameObject);
 		}
 		

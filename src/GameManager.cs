@@ -158,7 +158,7 @@ public class GameManager : MonoBehaviour {
 		
 		
 		// Have to change cursor in start, since it can't be initialized in awake.
-		changeCursor(defaultCursor, new Vector2(0,0));
+		changeCursor(defaultCursor, Vector2.zero);
 		
 		// Finished Initializing the starting process.
 		startSession();
@@ -212,8 +212,8 @@ public class GameManager : MonoBehaviour {
 	
 	// Get the angle in Degrees of 2 points
 	public static float getAngle(float x_, float y_, float x2_, float y2_){
-		// 57.29578 is 180/π; the result lies in (-180, 180].
-		return Mathf.Atan2(y2_ - y_, x2_ - x_) * 57.29578f;	// takes the radians from both and converts it to degrees
+		// The result lies in (-180, 180].
+		return Mathf.Atan2(y2_ - y_, x2_ - x_) * Mathf.Rad2Deg;	// takes the radians from both and converts it to degrees
 	}
 		
 	// Clone any component onto another gameObject

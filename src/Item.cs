@@ -87,7 +87,7 @@ public class Item : MonoBehaviour
             hover.transform.localScale = Vector3.one;               // reinit scale
         }
 
-        dragPos = new Vector3(0, 0, 0);
+        dragPos = Vector3.zero;
         box = GetComponent<BoxCollider2D>();
         // The parent at init time becomes the home slot that a cancelled drag snaps back to, so
         // the item must already sit inside its slot when init runs.

@@ -13,7 +13,7 @@ public class Proj : MonoBehaviour
      */
     public void init()
     {
-        GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+        GetComponent<Rigidbody2D>().velocity = Vector2.zero;
     }
     /*
      * Takes on the shooter's team and color.

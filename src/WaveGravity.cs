@@ -27,7 +27,7 @@ public class WaveGravity : MonoBehaviour {
 		}
 		
 		// Up and back down along half a sine; at the end the whole lift is taken back.
-		float lift = t < duration ? gravity * Mathf.Sin(t / duration * 3.14159265f) : 0;
+		float lift = t < duration ? gravity * Mathf.Sin(t / duration * Mathf.PI) : 0;
 		transform.Translate(new Vector3(0, lift - offset, 0));
 		offset = lift;
 		

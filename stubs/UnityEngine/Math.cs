@@ -7,6 +7,7 @@ namespace UnityEngine
     public struct Vector2
     {
         public float x, y;
+        public static readonly Vector2 zero = new Vector2(0, 0);
 
         public Vector2(float x_, float y_)
         {
@@ -84,6 +85,7 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
+        public static readonly Quaternion identity = Euler(0, 0, 0);
 
         public static Quaternion Euler(Vector3 euler_)
         {
@@ -98,6 +100,9 @@ namespace UnityEngine
     public struct Color
     {
         public float r, g, b, a;
+        public static readonly Color black = new Color(0, 0, 0, 1);
+        public static readonly Color white = new Color(1, 1, 1, 1);
+        public static readonly Color clear = new Color(0, 0, 0, 0);
 
         public Color(float r_, float g_, float b_, float a_)
         {
@@ -115,7 +120,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
         public const float Deg2Rad = (float)(Math.PI / 180);
+        public const float Rad2Deg = (float)(180 / Math.PI);
 
         public static float Sin(float f_) { return (float)Math.Sin(f_); }
         public static float Cos(float f_) { return (float)Math.Cos(f_); }
