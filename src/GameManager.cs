@@ -395,7 +395,6 @@ public class GameManager : MonoBehaviour {
 		
 		// This reseeds UnityEngine.Random for the whole game; later Random calls follow from it.
 		Random.InitState(seed);
-		seed = 0;
 		
 		string hex = string.Empty;
 		
@@ -455,7 +454,6 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		Random.InitState(seed);
-		seed = 0;
 		
 		char[] ca = new char[str.Length / 4];
 		

@@ -189,8 +189,7 @@ public class Item : MonoBehaviour
         if (addOnSpawn != null && addOnSpawn.Length > 0 && clearFrames > 5)
         {
             InventoryManager.addItem(addOnSpawn, gameObject, true);
-            addOnSpawn = "";        //don't add this more than once
-            addOnSpawn = null;
+            addOnSpawn = null;      //don't add this more than once
         }
         // While any item is dragged, every item's collider is switched off so the slot under the
         // cursor, not another item, gets the mouse events; they come back once the drag ends.

@@ -57,7 +57,7 @@ namespace UnityEngine
             heldBefore = new bool[3];
             released = new bool[3];
             mousePosition = Vector3.zero;
-            mouseScrollDelta = new Vector2();
+            mouseScrollDelta = Vector2.zero;
         }
     }
 
